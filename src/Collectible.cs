@@ -3,15 +3,15 @@ using System.Collections;
 
 public enum CollectibleType
 {
-	PLANE_AMMO_BIG,
-	PLANE_AMMO_SMALL,
-	WEAPON_AMMO,
-	FUEL_TANK_SMALL,
-	FUEL_TANK_BIG,
-	HEALTH,
-	BALLOON,
-	SHIELD,
-	WEAPON,
+	FirstAid,
+	Invincible,
+	SpeedUp,
+	SpeedDown,
+	Shield,
+	MachineGun,
+	Jammer,
+	Bomb,
+	Wepon,
 }
 
 public class Collectible : MonoBehaviour
@@ -38,7 +38,7 @@ public class Collectible : MonoBehaviour
 		if (Random.Range(0, 2) != 0)
 			type = (CollectibleType)Random.Range(0, 8);
 		else
-			type = CollectibleType.WEAPON;
+			type = CollectibleType.Wepon;
 
 		GameObject	go = new GameObject("Collectible : " + type);
 		var	collectible = (Collectible)go.AddComponent(typeof(Collectible));
@@ -49,15 +49,15 @@ public class Collectible : MonoBehaviour
 		{
 			// Non-weapon types map to consecutive imageData slots 15 to 22 in enum order;
 			// reordering the enum breaks this table.
-			case CollectibleType.PLANE_AMMO_BIG:	collectible.imageData = Globals.imageData[15];	break;
-			case CollectibleType.PLANE_AMMO_SMALL:	collectible.imageData = Globals.imageData[16];	break;
-			case CollectibleType.WEAPON_AMMO:		collectible.imageData = Globals.imageData[17];	break;
-			case CollectibleType.FUEL_TANK_SMALL:	collectible.imageData = Globals.imageData[18];	break;
-			case CollectibleType.FUEL_TANK_BIG:		collectible.imageData = Globals.imageData[19];	break;
-			case CollectibleType.HEALTH:			collectible.imageData = Globals.imageData[20];	break;
-			case CollectibleType.BALLOON:			collectible.imageData = Globals.imageData[21];	break;
-			case CollectibleType.SHIELD:			collectible.imageData = Globals.imageData[22];	break;
-			case CollectibleType.WEAPON:
+			case CollectibleType.FirstAid:	collectible.imageData = Globals.imageData[15];	break;
+			case CollectibleType.Invincible:	collectible.imageData = Globals.imageData[16];	break;
+			case CollectibleType.SpeedUp:	collectible.imageData = Globals.imageData[17];	break;
+			case CollectibleType.SpeedDown:	collectible.imageData = Globals.imageData[18];	break;
+			case CollectibleType.Shield:	collectible.imageData = Globals.imageData[19];	break;
+			case CollectibleType.MachineGun:	collectible.imageData = Globals.imageData[20];	break;
+			case CollectibleType.Jammer:	collectible.imageData = Globals.imageData[21];	break;
+			case CollectibleType.Bomb:	collectible.imageData = Globals.imageData[22];	break;
+			case CollectibleType.Wepon:
 				// Integer Random.Range excludes the upper bound, so weapon types 2 to 12 can
 				// spawn.
 				collectible.weponType = (WeponType)Random.Range(2, 13);

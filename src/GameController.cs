@@ -1,16 +1,5 @@
 using UnityEngine;
 
-public enum Sound
-{
-	BUTTON,
-	BUTTON_HIGH,
-	GAME_OVER,
-	PLANE_SPIN,
-	LASER_FIRE,
-	POWERUP_SPAWN,
-	POWERUP_COLLECT,
-}
-
 /// <summary>
 /// Single scene controller reached through static instance; Play and PlayerDead rely on Awake
 /// having set it.
@@ -112,7 +101,7 @@ public class GameController : MonoBehaviour
 
 				// create bot
 				for (int i = 0; i < Globals.nIndividualWarBots; i ++)
-					players2[i] = Player.Create(4, i, JoystickType.JOYSTICK_4);
+					players2[i] = Player.Create(4, i, JoystickType.AI);
 			break;
 			
 			case WarMode.VERSUS:
@@ -121,11 +110,11 @@ public class GameController : MonoBehaviour
 
 				// create team1's bots
 				for (int i = 0; i < Globals.nTeamWarBots[0]; i ++)
-					players1[Globals.nTeamWarPlayers[0] + i] = Player.Create(0, Globals.nTeamWarPlayers[0] + i, JoystickType.JOYSTICK_4);
+					players1[Globals.nTeamWarPlayers[0] + i] = Player.Create(0, Globals.nTeamWarPlayers[0] + i, JoystickType.AI);
 
 				// create team2's bots
 				for (int i = 0; i < Globals.nTeamWarBots[1]; i ++)
-					players2[Globals.nTeamWarPlayers[1] + i] = Player.Create(1, Globals.nTeamWarPlayers[1] + i, JoystickType.JOYSTICK_4);
+					players2[Globals.nTeamWarPlayers[1] + i] = Player.Create(1, Globals.nTeamWarPlayers[1] + i, JoystickType.AI);
 			break;
 		}
 	}
@@ -166,6 +155,7 @@ public class GameController : MonoBehaviour
 
 					Globals.RequestInterstitial();
 					Play(Sound.BUTTON);
+					Time.timeScale = 1;
 					Application.LoadLevel("Menu");
 				}
 				

@@ -64,7 +64,7 @@ public class Menu : MonoBehaviour
                 if (GUI.Button(new Rect(25, 30, 150, 30), "Quick Single"))
 				{
 					sndButton.Play();
-					Globals.warMode = WarMode.QUICK;
+					Globals.warMode = WarMode.ROUND;
 					Globals.nIndividualWarPlayers = 1;
 					Globals.nIndividualWarBots = 2;
 					// Unity loads the level at the end of the frame, so the logging and ad request
@@ -205,7 +205,7 @@ public class Menu : MonoBehaviour
 				if(Globals.nIndividualWarPlayers + Globals.nIndividualWarBots > 1 && GUI.Button(new Rect(180, 400, 60, 30), "Play"))
 				{
 					sndButton.Play();
-					Globals.warMode = WarMode.CUSTOM;
+					Globals.warMode = WarMode.GROUP;
 					Flurry.LogEvent("WarMode Custom Selected-" + Globals.warMode);
 					Flurry.LogEvent("WarMode Custom Humans Selected-" + Globals.nIndividualWarPlayers);
 					Flurry.LogEvent("WarMode Custom Bots Selected-" + Globals.nIndividualWarBots);
@@ -315,7 +315,7 @@ public class Menu : MonoBehaviour
 				if(Globals.nTeamWarPlayers[0] + Globals.nTeamWarBots[0] > 0 && Globals.nTeamWarPlayers[1] + Globals.nTeamWarBots[1] > 0 && GUI.Button(new Rect(180, 400, 60, 30), "Play"))
 				{
 					sndButton.Play();
-					Globals.warMode = WarMode.TEAM;
+					Globals.warMode = WarMode.VERSUS;
 					Flurry.LogEvent("WarMode Custom Selected-" + Globals.warMode);
 					Flurry.LogEvent("WarMode Custom Humans Selected-" + Globals.nTeamWarPlayers.Length);
 					Flurry.LogEvent("WarMode Custom Bots Selected-" + Globals.nTeamWarBots.Length);

@@ -300,7 +300,7 @@ public class Player : MonoBehaviour
 	{
 		// Dead planes never fire, and shots are at least 0.5 s apart.
 		if (state != PlaneState.Die && state != PlaneState.DieLoop && Time.time > lastFireTime + fireDelay) {
-			WeponType type = WeponType.Bullet;
+			WeponType type = WeponType.NORMAL;
 			// Queued pickup weapons fire first, in pickup order, and use no bullets.
 			if (weponStack.Count != 0) {
 				type = weponStack.Dequeue();
@@ -596,7 +596,7 @@ public class Player : MonoBehaviour
 				SetupShield();
 				break;
 			case CollectibleType.MachineGun :
-				StartCoroutine(Wepon.Fire(WeponType.MachineGun, this, -1));
+				StartCoroutine(Wepon.Fire(WeponType.DUAL_NORMAL, this, -1));
 				break;
 			case CollectibleType.Jammer :
 				jammerTime = 3;
@@ -607,7 +607,7 @@ public class Player : MonoBehaviour
 				break;
 			case CollectibleType.Wepon :
 				// Bullet pickups add 5 rounds; other types are queued for Fire.
-				if (collectible.weponType == WeponType.Bullet)
+				if (collectible.weponType == WeponType.NORMAL)
 					bulletCnt += 5;
 				else
 					weponStack.Enqueue(collectible.weponType);

@@ -41,11 +41,11 @@ public class SplashScreen : MonoBehaviour
 
 		Globals.score = arr;	
 		
-		Player.Create (0, 0, JoystickType.keyboard0);
-		Player.Create (1, 0, JoystickType.keyboard0);
-		Player.Create (2, 0, JoystickType.keyboard0);
-		Player.Create (3, 0, JoystickType.keyboard0);
-		Player.Create (4, 0, JoystickType.keyboard0);
+		Player.Create (0, 0, JoystickType.AI);
+		Player.Create (1, 0, JoystickType.AI);
+		Player.Create (2, 0, JoystickType.AI);
+		Player.Create (3, 0, JoystickType.AI);
+		Player.Create (4, 0, JoystickType.AI);
 		
 		Flurry.StartSession("", "YOUR_FLURRY_API_KEY");	
 	}
