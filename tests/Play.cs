@@ -86,8 +86,8 @@ public abstract class Play
 	}
 
 	// Team War with two players in team 1 (A on the top edge, C on the bottom) and one in team 2
-	// (B on the right), no bots, no pickups and no collisions; the planes fly along the side
-	// edges, out of the pickups' way.
+	// (B on the right), no bots and no collisions. The planes fly along the side edges, out of the
+	// pickups' way, and the pickups are taken away.
 	protected void TeamWar()
 	{
 		ToMenu();
@@ -96,15 +96,21 @@ public abstract class Play
 		Press("<", 1);
 		Press("<", 3);
 		Press("Play");
-		Press("Start");
-		Pickups().ForEach(Object.Destroy);
-		Globals.bAirplaneCollision = false;
 		A = Plane(0, 0);
 		C = Plane(0, 1);
 		B = Plane(1, 0);
 		Park(A, -155, 100, 180);
 		Park(C, 155, -100, 0);
 		Park(B, 155, 100, 180);
+		StartClear();
+	}
+
+	// Start, then the pickups go and collisions are off.
+	protected static void StartClear()
+	{
+		Press("Start");
+		Pickups().ForEach(Object.Destroy);
+		Globals.bAirplaneCollision = false;
 		Wait(0.6f);
 	}
 
