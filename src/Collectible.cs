@@ -49,14 +49,14 @@ public class Collectible : MonoBehaviour
 		{
 			// Non-weapon types map to consecutive imageData slots 15 to 22 in enum order;
 			// reordering the enum breaks this table.
-			case CollectibleType.FirstAid:	collectible.imageData = Globals.imageData[15];	break;
+			case CollectibleType.FirstAid:		collectible.imageData = Globals.imageData[15];	break;
 			case CollectibleType.Invincible:	collectible.imageData = Globals.imageData[16];	break;
-			case CollectibleType.SpeedUp:	collectible.imageData = Globals.imageData[17];	break;
-			case CollectibleType.SpeedDown:	collectible.imageData = Globals.imageData[18];	break;
-			case CollectibleType.Shield:	collectible.imageData = Globals.imageData[19];	break;
+			case CollectibleType.SpeedUp:		collectible.imageData = Globals.imageData[17];	break;
+			case CollectibleType.SpeedDown:		collectible.imageData = Globals.imageData[18];	break;
+			case CollectibleType.Shield:		collectible.imageData = Globals.imageData[19];	break;
 			case CollectibleType.MachineGun:	collectible.imageData = Globals.imageData[20];	break;
-			case CollectibleType.Jammer:	collectible.imageData = Globals.imageData[21];	break;
-			case CollectibleType.Bomb:	collectible.imageData = Globals.imageData[22];	break;
+			case CollectibleType.Jammer:		collectible.imageData = Globals.imageData[21];	break;
+			case CollectibleType.Bomb:			collectible.imageData = Globals.imageData[22];	break;
 			case CollectibleType.Wepon:
 				// Integer Random.Range excludes the upper bound, so weapon types 2 to 12 can
 				// spawn.

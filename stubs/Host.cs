@@ -20,7 +20,7 @@ namespace EngineStandIn
 
 	public static class Host
 	{
-		public const float FrameTime = 1 / 60f;
+		const float FrameTime = 1 / 60f;
 		internal const float FixedStep = 0.02f;
 
 		class Routine
