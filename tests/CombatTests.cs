@@ -32,7 +32,7 @@ public class CombatTests : Play
 		WeponType[] types = Enumerable.Range(2, 11).Select(t => (WeponType)t).ToArray();
 		foreach (WeponType type in types)
 			Give(A, CollectibleType.Wepon, type);
-		Pickups().ForEach(Object.Destroy);
+		ClearPickups();
 		// Away from the edge, so that no shot wraps over to B's side.
 		Park(A, -100, 100, 180);
 		foreach (WeponType type in types)
@@ -68,10 +68,10 @@ public class CombatTests : Play
 		Press("<", 2);
 		Press("Play");
 		Park(Plane(0, 0), 155, 100, 0);
-		Press("Start");
+		Click("Start");
 		Player bot = Plane(1, 0);
 		Park(bot, -155, 100, 180);
-		Pickups().ForEach(Object.Destroy);
+		ClearPickups();
 		Globals.bAirplaneCollision = false;
 		Wait(10.2f);
 		Assert.Equal(180, bot.myTransform.eulerAngles.y, 1);
@@ -153,13 +153,14 @@ public class CombatTests : Play
 	{
 		TeamWar();
 		Give(A, CollectibleType.Wepon, WeponType.CURVE_COMBO_DUAL);
+		Give(B, CollectibleType.Wepon, WeponType.CURVE);
+		ClearPickups();
 		Park(A, -100, 100, 180);
 		FireA();
 		Wait(1.5f);
 		Assert.Single(Shots("CURVE_COMBO", A));
 		Assert.Single(Shots("CURVE_COMBO_DUAL", A));
 
-		Give(B, CollectibleType.Wepon, WeponType.CURVE);
 		FireB();
 		FireA();
 		Host.Frames(1);

@@ -33,18 +33,19 @@ public class GameTests : Play
 		Assert.Equal(new[] { "Plane00", "Plane01", "Plane10", "Plane11" }, Host.Gui.Where(c => c.Kind == "Texture").Select(c => c.Text));
 		Assert.True(Plane(0, 0) && Plane(1, 0));
 		Assert.False(Plane(0, 1) || Plane(1, 1));
-		Press("Start");
+		Click("Start");
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(3, Pickups().Count);
 		Assert.True(Plane(0, 1) && Plane(1, 1));
+		Host.Frames(1);
 		Assert.True(Shows("Pause"));
 	}
 
 	[Fact]
 	public void DragInTheStripTurnsThePlaneATapFiresAndPlanesWrapAtTheEdges()
 	{
-		QuickSingle();
-		Player p = Plane(0, 0);
+		TeamWar();
+		Player p = A;
 		Host.Down(1, 160, 40);
 		Host.Move(1, 200, 40);
 		Wait(0.5f);
@@ -102,8 +103,7 @@ public class GameTests : Play
 		Press(">", 0);
 		Press("<", 1);
 		Press("Play");
-		Press("Start");
-		Wait(0.1f);
+		StartClear();
 		Kill(Plane(4, 0));
 		Assert.Equal(1, Time.timeScale);
 		Kill(Plane(1, 0));

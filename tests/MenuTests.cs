@@ -17,7 +17,7 @@ public class MenuTests : Play
 		Assert.Contains("analytics: AppStartTitle", Log());
 		Player[] planes = Enumerable.Range(0, 5).Select(i => Plane(i, 0)).ToArray();
 		Assert.All(planes, p => Assert.True(p));
-		Assert.Empty(Host.Objects.Where(o => o.name.StartsWith("Joystick")));
+		Assert.DoesNotContain(Host.Objects, o => o.name.StartsWith("Joystick"));
 		Vector3 before = planes[4].myTransform.position;
 		Tap(160, 240);
 		Assert.Equal("Splash", Host.Scene);

@@ -49,9 +49,14 @@ public abstract class Play
 	// Taps the n-th button that shows this text; the GUI then shows the frame after the tap.
 	protected static void Press(string text, int n = 0)
 	{
+		Click(text, n);
+		Host.Frames(1);
+	}
+
+	protected static void Click(string text, int n = 0)
+	{
 		Rect r = Host.Gui.Where(c => c.Kind == "Button" && c.Text == text).ElementAt(n).Rect;
 		Tap(r.x + r.width / 2, r.y + r.height / 2);
-		Host.Frames(1);
 	}
 
 	protected static bool Shows(string text) => Host.Gui.Any(c => c.Text == text);
@@ -81,8 +86,7 @@ public abstract class Play
 	{
 		ToMenu();
 		Press("Quick Single");
-		Press("Start");
-		Wait(0.6f);
+		StartClear();
 	}
 
 	// Team War with two players in team 1 (A on the top edge, C on the bottom) and one in team 2
@@ -105,19 +109,30 @@ public abstract class Play
 		StartClear();
 	}
 
-	// Start, then the pickups go and collisions are off.
+	// Start, then the pickups go before they land, and collisions are off.
 	protected static void StartClear()
 	{
-		Press("Start");
-		Pickups().ForEach(Object.Destroy);
+		Click("Start");
+		ClearPickups();
 		Globals.bAirplaneCollision = false;
 		Wait(0.6f);
 	}
 
+	// The pickups leave play at once, and are gone once the next frame ends.
+	protected static void ClearPickups()
+	{
+		foreach (GameObject pickup in Pickups())
+		{
+			pickup.active = false;
+			Object.Destroy(pickup);
+		}
+		Host.Frames(1);
+	}
+
 	protected static void Park(Player p, float x, float z, float heading)
 	{
-		p.myTransform.position = new Vector3(x, 0, z);
-		p.myTransform.eulerAngles = new Vector3(0, heading, 0);
+		p.transform.position = new Vector3(x, 0, z);
+		p.transform.eulerAngles = new Vector3(0, heading, 0);
 	}
 
 	protected void FireA() => Tap(160, 40, 1);
