@@ -20,7 +20,7 @@ namespace EngineStandIn
 
 	public static class Host
 	{
-		const float FrameTime = 1 / 60f;
+		internal const float FrameTime = 1 / 60f;
 		internal const float FixedStep = 0.02f;
 
 		class Routine
@@ -104,7 +104,6 @@ namespace EngineStandIn
 		static void Frame()
 		{
 			frame++;
-			Time.frameTime = FrameTime;
 			Time.now += FrameTime * Time.timeScale;
 
 			foreach (MonoBehaviour script in scripts.ToArray())

@@ -10,12 +10,11 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double now, levelStart;
-		internal static float frameTime;
 		internal static bool inFixedStep;
 
 		public static float timeScale = 1;
 		public static float time => (float)now;
-		public static float deltaTime => inFixedStep ? Host.FixedStep : frameTime * timeScale;
+		public static float deltaTime => inFixedStep ? Host.FixedStep : Host.FrameTime * timeScale;
 		public static float timeSinceLevelLoad => (float)(now - levelStart);
 	}
 
