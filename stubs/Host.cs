@@ -242,10 +242,12 @@ namespace EngineStandIn
 			}
 			catch (Exception e)
 			{
-				Log($"error: {e.GetType().Name}: {e.Message}");
+				Failed(e);
 				return null;
 			}
 		}
+
+		static void Failed(Exception e) => Log($"error: {e.GetType().Name}: {e.Message}");
 
 		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator steps)
 		{
@@ -264,7 +266,7 @@ namespace EngineStandIn
 			}
 			catch (Exception e)
 			{
-				Log($"error: {e.GetType().Name}: {e.Message}");
+				Failed(e);
 				return false;
 			}
 			routine.frame = frame;
