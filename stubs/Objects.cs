@@ -268,7 +268,12 @@ namespace UnityEngine
 
 	public class AudioSource : Component
 	{
-		public void Play() => Host.Log("sound: " + gameObject.name);
+		// A sound played while the listener is muted is not heard, so it is not logged.
+		public void Play()
+		{
+			if (AudioListener.volume > 0)
+				Host.Log("sound: " + gameObject.name);
+		}
 	}
 
 	public static class AudioListener

@@ -119,8 +119,15 @@ public class MenuTests : Play
 		Press("Sound : On");
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Contains("analytics: Sound-OFF", Log());
+		Log().Clear();
+		Press("Help");
+		Press("Back");
+		Assert.DoesNotContain(Log(), l => l.StartsWith("sound:"));
 		Press("Sound : Off");
 		Assert.Equal(1, AudioListener.volume);
+		Press("Help");
+		Assert.Contains("sound: BUTTON", Log());
+		Press("Back");
 		Press("Friendly Fire : Off");
 		Press("Background : On");
 		Assert.True(Shows("Friendly Fire : Off") && Shows("Background : On"));

@@ -25,6 +25,7 @@ public abstract class Play
 		Globals.nTeamWarBots = new[] { 1, 1 };
 		Globals.bFriendlyFire = false;
 		Globals.bBg = true;
+		AudioListener.volume = 1;
 		Globals.bTeamWar = Globals.bFriendlyFireUnlocked = Globals.bAirplaneCollisionUnlocked = Globals.bBgUnlocked = false;
 		Random.InitState(7);
 		Scenes.Register();
