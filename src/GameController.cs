@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Single scene controller reached through static instance; Play and PlayerDead rely on Awake
-/// having set it.
+/// Single scene controller reached through static instance; Play and PlayerDead do nothing until
+/// Awake has set it (the title screen's planes die with no controller).
 /// </summary>
 public class GameController : MonoBehaviour
 {
@@ -27,8 +27,6 @@ public class GameController : MonoBehaviour
 
 	void Awake()
 	{
- 		Destroy(transform);
-
 		instance = this;
 		
 		Globals.Init();
@@ -537,6 +535,9 @@ public class GameController : MonoBehaviour
 
 	public static void PlayerDead(int playerTeamID, int playerID)
 	{
+		if (!instance)
+			return;
+
 		switch (Globals.warMode)
 		{
 			case WarMode.ROUND:

@@ -80,7 +80,7 @@ public class HealthBar : MonoBehaviour
 			// At zero health the bar is cut to one more second so it fades out sooner.
 			timer = 1;
 		}
-		else if (healthCur != health)
+		else
 		{
 			// Eases toward the target at a rate tied to the frame step rather than jumping.
 			healthCur = Mathf.SmoothStep(healthCur, health, Time.deltaTime * 10);

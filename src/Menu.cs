@@ -317,10 +317,10 @@ public class Menu : MonoBehaviour
 					sndButton.Play();
 					Globals.warMode = WarMode.VERSUS;
 					Flurry.LogEvent("WarMode Custom Selected-" + Globals.warMode);
-					Flurry.LogEvent("WarMode Custom Humans Selected-" + Globals.nTeamWarPlayers.Length);
-					Flurry.LogEvent("WarMode Custom Bots Selected-" + Globals.nTeamWarBots.Length);
-					Flurry.LogEvent("Humans Selected-" + Globals.nIndividualWarPlayers);
-					Flurry.LogEvent("Bots Selected-" + Globals.nIndividualWarBots);
+					Flurry.LogEvent("WarMode Custom Humans Selected-" + (Globals.nTeamWarPlayers[0] + Globals.nTeamWarPlayers[1]));
+					Flurry.LogEvent("WarMode Custom Bots Selected-" + (Globals.nTeamWarBots[0] + Globals.nTeamWarBots[1]));
+					Flurry.LogEvent("Humans Selected-" + Globals.nTeamWarPlayers[0] + "-" + Globals.nTeamWarPlayers[1]);
+					Flurry.LogEvent("Bots Selected-" + Globals.nTeamWarBots[0] + "-" + Globals.nTeamWarBots[1]);
 					Application.LoadLevel("Game");
 				}
 				

@@ -30,6 +30,14 @@ public class MenuTests : Play
 	}
 
 	[Fact]
+	public void TitlePlanesShotDownLeaveWithoutAGameController()
+	{
+		Wait(60);
+		Assert.True(Enumerable.Range(0, 5).Count(i => Plane(i, 0)) < 5);
+		Assert.DoesNotContain(Log(), l => l.StartsWith("error"));
+	}
+
+	[Fact]
 	public void TeamWarSetupCountsPlanesGoesBackAndPlaysTeams()
 	{
 		ToMenu();

@@ -27,6 +27,7 @@ public abstract class Play
 		Globals.bBg = true;
 		AudioListener.volume = 1;
 		Globals.bTeamWar = Globals.bFriendlyFireUnlocked = Globals.bAirplaneCollisionUnlocked = Globals.bBgUnlocked = false;
+		typeof(GameController).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Random.InitState(7);
 		Scenes.Register();
 		Host.Start("Splash");
