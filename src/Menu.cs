@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 [Serializable]
 public class Menu : MonoBehaviour
@@ -33,9 +32,6 @@ public class Menu : MonoBehaviour
 
 	public void OnGUI()
 	{
-		// Compared against the option flags when building analytics event names.
-		const bool bt = true;
-
 		Rect menuRect = new Rect();
 		menuRect.width = 250;
 		menuRect.height = 440;
@@ -107,7 +103,7 @@ public class Menu : MonoBehaviour
 				{
 					sndButton.Play();
 					Globals.bFriendlyFire = !Globals.bFriendlyFire;
-					Flurry.LogEvent("Friendly Fire-" + ((Globals.bFriendlyFire == bt) ? "ON" : "OFF"));
+					Flurry.LogEvent("Friendly Fire-" + (Globals.bFriendlyFire ? "ON" : "OFF"));
 				}
 
 				GUI.enabled = Globals.bAirplaneCollisionUnlocked;
@@ -115,7 +111,7 @@ public class Menu : MonoBehaviour
 				{
 					sndButton.Play();
 					Globals.bAirplaneCollision = !Globals.bAirplaneCollision;
-					Flurry.LogEvent("Airplane Collision-" + ((Globals.bAirplaneCollision == bt) ? "ON" : "OFF"));
+					Flurry.LogEvent("Airplane Collision-" + (Globals.bAirplaneCollision ? "ON" : "OFF"));
 				}
 
 				GUI.enabled = Globals.bBgUnlocked;
@@ -125,7 +121,7 @@ public class Menu : MonoBehaviour
 					Globals.bBg = !Globals.bBg;
 					// Keeps the panning background object in step with the flag.
 					bgGameObject.active = Globals.bBg;
-					Flurry.LogEvent("Background-" + ((Globals.bBg == bt) ? "ON" : "OFF"));
+					Flurry.LogEvent("Background-" + (Globals.bBg ? "ON" : "OFF"));
 				}
 
 				// Resets the enabled state left by the Background toggle so that Sound, Help and
