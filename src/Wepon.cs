@@ -4,11 +4,8 @@ using System;
 
 [Serializable]
 public class Wepon : MonoBehaviour {
-	[NonSerialized]
 	static int WeponAnimFPS = 2;
-	[NonSerialized]
 	static int FireAnimFPS = 10;
-	[NonSerialized]
 	static int weponIDCounter = 100;
 	
 	GameObject self;
@@ -281,14 +278,14 @@ public class Wepon : MonoBehaviour {
 	}
 
 
-	public virtual void OnTargetEnter (GameObject @object)
+	public virtual void OnTargetEnter (GameObject obj)
 	{
-		switch (@object.tag)
+		switch (obj.tag)
 		{
 			case "Player" :
 				// The owner is accepted as a target only after the grace period.
-				if (bHitOwner || owner != (Player)@object.GetComponent(typeof(Player)))
-					target = @object.transform;
+				if (bHitOwner || owner != (Player)obj.GetComponent(typeof(Player)))
+					target = obj.transform;
 				break;
 		}
 	}
