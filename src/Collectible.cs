@@ -129,8 +129,7 @@ public class Collectible : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		var	otherTag = other.tag;
-		if (otherTag == "Player")
+		if (other.tag == "Player")
 		{
 			GameController.Play(Sound.POWERUP_COLLECT);
 			Generate();

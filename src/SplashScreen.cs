@@ -18,28 +18,25 @@ public class SplashScreen : MonoBehaviour
 		Globals.bAirplaneCollision = false;
 		
 		Texture myTexture = null;		
-		Mesh outMesh = null;
 		
 		logoGameObj = new GameObject("RENDAREN Logo");
 		logoGameObj.transform.position = new Vector3(0, -100, 0);
 		myTexture = (Texture)Resources.Load("Textures/RENDARENLogo");		
-		outMesh = Globals.HelperAddPlaneMesh(logoGameObj, Screen.width, Screen.height, true, "Transparent/Diffuse", Color.white, myTexture);
+		Globals.HelperAddPlaneMesh(logoGameObj, Screen.width, Screen.height, true, "Transparent/Diffuse", Color.white, myTexture);
 
 		splashGameObj = new GameObject("Air Dogs Splash");
 		splashGameObj.transform.position = new Vector3(0, -100, 0);
 		myTexture = (Texture)Resources.Load("Textures/AirDogsSplash");
-		outMesh = Globals.HelperAddPlaneMesh(splashGameObj, Screen.width, Screen.height, true, "Transparent/Diffuse", Color.white, myTexture);		
+		Globals.HelperAddPlaneMesh(splashGameObj, Screen.width, Screen.height, true, "Transparent/Diffuse", Color.white, myTexture);		
 		splashGameObj.active = false;
 		
 		cloudsGameObj = new GameObject("Clouds Layer");
 		cloudsGameObj.transform.position = new Vector3(0, 50, 0);
 		myTexture = (Texture)Resources.Load("Textures/CloudsLayer");		
-		outMesh = Globals.HelperAddPlaneMesh(cloudsGameObj, Screen.width, Screen.height, true, "Transparent/Diffuse", new Color(1,1,1,0.9f), myTexture);
+		Globals.HelperAddPlaneMesh(cloudsGameObj, Screen.width, Screen.height, true, "Transparent/Diffuse", new Color(1,1,1,0.9f), myTexture);
 		
 		// init scores
-		int[][] arr = new int[][] { new  int[] {100}, new int[] {100}, new int[] {100}, new int[] {100}, new int[] {100,100,100,100}};
-
-		Globals.score = arr;	
+		Globals.score = new int[][] { new  int[] {100}, new int[] {100}, new int[] {100}, new int[] {100}, new int[] {100,100,100,100}};
 		
 		Player.Create (0, 0, JoystickType.AI);
 		Player.Create (1, 0, JoystickType.AI);
