@@ -25,11 +25,10 @@ public class HealthBar : MonoBehaviour
 
 		// Sits 20 units toward -z of the parent and turns to face it.
 		myTransform.localPosition = -Vector3.forward * 20;
-		myTransform.LookAt(myTransform.parent.transform);
+		myTransform.LookAt(myTransform.parent);
 
-		// vertices
-		myTransform.localScale = new Vector3(size.x, myTransform.localScale.y, myTransform.localScale.z);
-		myTransform.localScale = new Vector3(myTransform.localScale.x, myTransform.localScale.y, size.y);
+		// size
+		myTransform.localScale = new Vector3(size.x, myTransform.localScale.y, size.y);
 
 		MeshFilter	filter = self.AddComponent<MeshFilter>();
 		mesh = filter.mesh;
@@ -46,9 +45,8 @@ public class HealthBar : MonoBehaviour
 
 		// colors
 		var	clearColor = Color.clear;
-		var	color = Color.clear;
 		mesh.colors	= new Color[8] {clearColor, clearColor, clearColor, clearColor,
-									color, color, color, color};
+									clearColor, clearColor, clearColor, clearColor};
 
 		mesh.RecalculateNormals();
 		mesh.Optimize();
@@ -86,8 +84,7 @@ public class HealthBar : MonoBehaviour
 			healthCur = Mathf.SmoothStep(healthCur, health, Time.deltaTime * 10);
 			float	range = healthCur / 100;
 			Vector3[]	vertices = mesh.vertices;
-			int i;
-			for (i = 2; i <= 5; i++)
+			for (int i = 2; i <= 5; i++)
 				vertices[i].x = range - 0.5f;
 			mesh.vertices = vertices;
 
