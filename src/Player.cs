@@ -124,9 +124,7 @@ public class Player : MonoBehaviour
 			joystickArrowGameObj.transform.localEulerAngles = new Vector3(0, 90, 0);
 			break;
 		case JoystickType.AI :
-			int halfScreenWidth = Globals.screenWidth >> 1;
-			int halfScreenHeight = Globals.screenHeight >> 1;
-			transform.position = new Vector3(Random.Range(-halfScreenWidth, halfScreenWidth), 0, Random.Range(-halfScreenHeight, halfScreenHeight));
+			transform.position = new Vector3(Random.Range(-Globals.halfScreenWidth, Globals.halfScreenWidth), 0, Random.Range(-Globals.halfScreenHeight, Globals.halfScreenHeight));
 			transform.eulerAngles = new Vector3(0, Random.value * 360, 0);
 			break;
 		}
