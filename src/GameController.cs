@@ -255,7 +255,6 @@ public class GameController : MonoBehaviour
 		
 		GUI.Box(rect, "Scores");
 		
-		rect = new Rect();
 		int		i;
 		
 		switch (Globals.warMode)
@@ -407,10 +406,6 @@ public class GameController : MonoBehaviour
 		
 		GUI.BeginGroup(rect);
 		
-		rect.x = 0;
-		rect.y = 0;
-
-		rect = new Rect();
 		int		i;
 		
 		switch (Globals.warMode)
