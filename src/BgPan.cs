@@ -34,7 +34,7 @@ public class BgPan : MonoBehaviour
 		else
 			bgDimension = Screen.height;
 
-		Mesh	mesh = Globals.HelperAddPlaneMesh(self, (int)bgDimension, (int)bgDimension, true, "Transparent/Diffuse", Color.white, tex);
+		Globals.HelperAddPlaneMesh(self, (int)bgDimension, (int)bgDimension, true, "Transparent/Diffuse", Color.white, tex);
 
 		// calculate wrapping length;
 		xLength = bgDimension - Screen.width;

@@ -26,13 +26,12 @@ public class SearchTarget : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		GameObject gameObj = gameObject;
 		if (Application.isEditor)
-			Globals.HelperAddPlaneMesh(gameObj, (int) size.x, (int) size.z, true, "Transparent/Diffuse", new Color(1f, 1f, 1f, 0.1f), null);
-		Rigidbody rigidBody = (Rigidbody) gameObj.AddComponent(typeof(Rigidbody));
+			Globals.HelperAddPlaneMesh(gameObject, (int) size.x, (int) size.z, true, "Transparent/Diffuse", new Color(1f, 1f, 1f, 0.1f), null);
+		Rigidbody rigidBody = (Rigidbody) gameObject.AddComponent(typeof(Rigidbody));
 		rigidBody.useGravity = false;
 		rigidBody.isKinematic = true;
-		BoxCollider boxCollider = (BoxCollider) gameObj.AddComponent(typeof(BoxCollider));
+		BoxCollider boxCollider = (BoxCollider) gameObject.AddComponent(typeof(BoxCollider));
 		boxCollider.isTrigger = true;
 		// size is the full box extent; in the editor it also shows as a faint plane.
 		boxCollider.size = size;
